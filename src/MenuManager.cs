@@ -165,6 +165,7 @@ public class MenuManager : MonoBehaviour
     private void Awake()
     {
         instance = this;
+        if (IAPManager.instance == null) IAPManager.instance = new IAPManager();
     }
 
     void Start()
