@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class RateUs : MonoBehaviour {
@@ -43,10 +44,10 @@ public class RateUs : MonoBehaviour {
         {
             if (MenuManager.instance.RateUsDate == string.Empty)
             {
-                MenuManager.instance.RateUsDate = DateTime.Now.ToShortDateString();
+                MenuManager.instance.RateUsDate = DateTime.Now.ToString("d", CultureInfo.InvariantCulture);
             }
 
-            DateTime oldDate = DateTime.Parse(MenuManager.instance.RateUsDate);
+            DateTime oldDate = DateTime.Parse(MenuManager.instance.RateUsDate, CultureInfo.InvariantCulture);
             DateTime newDate = DateTime.Now;
 
             TimeSpan difference = newDate - oldDate;
@@ -91,7 +92,7 @@ public class RateUs : MonoBehaviour {
                 break;
             case MNDialogResult.RATE_REMIND:
                 MenuManager.instance.RateUss = 2;
-                MenuManager.instance.RateUsDate = DateTime.Now.ToShortDateString();
+                MenuManager.instance.RateUsDate = DateTime.Now.ToString("d", CultureInfo.InvariantCulture);
                 FacebookManager.instance.AppLogRateUs(MNDialogResult.RATE_REMIND.ToString());
                 break;
             case MNDialogResult.RATE_NO_THANKS:

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -27,6 +28,7 @@ public class MenuSceneTests
         Advertisement.showResult = ShowResult.Finished;
         UnityPurchasing.paymentsSucceed = false;
         IAPManager.instance = null;
+        CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("en-US");
         Console.SetOut(output);
         Answer("");
     }
@@ -198,14 +200,16 @@ public class MenuSceneTests
 
         menu.Click();
         Assert.Equal(2, menu.RateUss);
-        Assert.Equal(DateTime.Now.ToShortDateString(), menu.RateUsDate);
+        Assert.Equal(DateTime.Now.ToString("d", CultureInfo.InvariantCulture), menu.RateUsDate);
         Assert.Contains("Facebook: app event RateUs result=RATE_REMIND", output.ToString());
 
+        // the device's language changes before the next check, the same day
+        CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("th-TH");
         MenuManager.ClickNumber = 99;
         menu.Click();
         Assert.Equal(1, Count("[Rate us]"));
 
-        menu.RateUsDate = DateTime.Now.AddDays(-1).ToShortDateString();
+        menu.RateUsDate = DateTime.Now.AddDays(-1).ToString("d", CultureInfo.InvariantCulture);
         RateUs.instance.RateMe();
         Assert.Equal(1, menu.RateUss);
         Assert.Contains("Opening https://play.google.com/store/apps/details?id=it.lorvario.boostxp", output.ToString());
