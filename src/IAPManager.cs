@@ -35,17 +35,17 @@ public class IAPManager : IStoreListener
 
         Debug.Log("IAP MANAGER INIT");
 
-        var b = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
-        b.Configure<IGooglePlayConfiguration>().SetPublicKey(GameType.MyIAPPublicKey);       
+        var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+        builder.Configure<IGooglePlayConfiguration>().SetPublicKey(GameType.MyIAPPublicKey);       
 
 
-        foreach (StoreItem c in AllStoreItem)
+        foreach (StoreItem item in AllStoreItem)
         {
-            c.AddTo(b);
+            item.AddTo(builder);
         }
 
 
-        UnityPurchasing.Initialize(this, b);
+        UnityPurchasing.Initialize(this, builder);
 
 
         
@@ -156,9 +156,9 @@ public class IAPManager : IStoreListener
         return PurchaseProcessingResult.Complete;
     }
 
-    public void OnPurchaseFailed(Product i, PurchaseFailureReason p)
+    public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
     {
-        Debug.LogFormat("OnPurchaseFailed {0} {1}", i.definition.id, p.ToString());
+        Debug.LogFormat("OnPurchaseFailed {0} {1}", product.definition.id, failureReason.ToString());
     }
 
     public void Restore()
